@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Serialization;
 using ZXing.QrCode.Internal;
-using AppTable = zenlelix.tablesData.Table;
 using Button = System.Windows.Forms.Button;
 using CheckBox = System.Windows.Forms.CheckBox;
 using ListView = System.Windows.Forms.ListView;
