@@ -33,8 +33,8 @@ namespace zenlelix
         internal Label Label5;
         internal TextBox txtpurpose;
         private HttpClient client = desktopAppConfig.Client;
-        private string baseurl = "https://www.ledgerservice.example";
-        private string key = "YOUR_API_KEY";
+        private string baseurl = desktopAppConfig.BaseUrl;
+        private string key = desktopAppConfig.ApiKey;
         private System.ComponentModel.IContainer components = null;
 
         public Expenses()

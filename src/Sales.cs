@@ -28,8 +28,8 @@ namespace zenlelix
         /// its own HttpClient.
         /// </summary>
         private HttpClient client = desktopAppConfig.Client;
-        private string baseurl = "https://api.retailbackend.example";
-        private string key = "YOUR_API_KEY";
+        private string baseurl = desktopAppConfig.BaseUrl;
+        private string key = desktopAppConfig.ApiKey;
 
         private int hoveredRowIndex = -1;
 

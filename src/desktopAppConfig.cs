@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Net.Http;
 
 namespace zenlelix
@@ -6,10 +7,11 @@ namespace zenlelix
     {
         public const string verversionUrl = "https://backoffice.example/version.json";
         /// <summary>
-        /// BaseUrl has no trailing slash; callers append paths that start with "/".
+        /// BaseUrl has no trailing slash; callers append paths that start with "/". Both are read
+        /// from the appSettings of the program's App.config.
         /// </summary>
-        public const string BaseUrl = "https://backoffice.example";
-        public const string ApiKey = "YOUR_API_KEY";
+        public static readonly string BaseUrl = ConfigurationManager.AppSettings["BaseUrl"];
+        public static readonly string ApiKey = ConfigurationManager.AppSettings["ApiKey"];
         public static readonly HttpClient Client = new HttpClient();
     }
 }
