@@ -985,6 +985,9 @@ namespace zenlelix
         private async void clear()
         {
             placeholder();
+            // Emptying the reprint box also empties txtInvoiceNo through txtreprint_TextChanged,
+            // so it is done before LoadSales writes the next invoice number.
+            txtreprint.Text = "";
 
             await LoadSales();
             DataGridViewChart.Rows.Clear();
@@ -1000,7 +1003,6 @@ namespace zenlelix
             txtAmountPaid.Text = txtAmountPayable.Text = txtBal.Text = txtbal2.Text = "0";
             txtTransfer.Text = txtTotal.Text = txtpos1.Text = "0";
             txtholdinvoice.Text = "0";
-            txtreprint.Text = "";
         }
         private void toolStripMenuItem4_Click(object sender, EventArgs e)
         {

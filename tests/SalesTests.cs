@@ -1,7 +1,9 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using ZXing;
 
 namespace zenlelix.Tests
 {
@@ -296,6 +298,51 @@ namespace zenlelix.Tests
                 Assert.Equal("Cannot divide by zero", till.Text("txtDisplay"));
                 till.Click("button6");
                 Assert.Equal("0", till.Text("txtDisplay"));
+            }
+        }
+
+        [Fact]
+        public void S9_PrintsTheReceiptCopiesWithTheInvoiceLinesAndItsQrCode()
+        {
+            using (var till = OpenTill())
+            {
+                Pick(till, "Rice 5kg");
+                till.WaitFor(() => Cart(till).Length == 1, "line added");
+                till.On(() => till.Get<NumericUpDown>("numericUpDown1").Value = 2);
+                till.Answer("Transaction is successful", DialogResult.Yes);
+                var pages = Printer.Pages(() => till.Click("toolStripMenuItempostsales"), 2);
+                till.WaitFor(() => Cart(till).Length == 0, "cart cleared");
+
+                Assert.Contains("Original Copy", pages[0]);
+                Assert.Contains("Duplicate Copy", pages[1]);
+                Assert.All(pages, page => Assert.Contains("Sales Receipt #1", page));
+                Assert.All(pages, page => Assert.Contains("1 -Rice 5kg", page));
+                Assert.All(pages, page => Assert.Contains("RECEIPT TOTAL:", page));
+                Assert.Equal("1", till.On(() => new BarcodeReader().Decode((Bitmap)till.Get<PictureBox>("pictureBox1").Image).Text));
+            }
+        }
+
+        [Fact]
+        public void S12_ReprintsAPastInvoiceAndWarnsWithoutANumber()
+        {
+            using (var till = OpenTill())
+            {
+                till.Click("button1");
+                till.WaitForBox("Please enter invoice number to reprint");
+
+                Pick(till, "Rice 5kg");
+                till.WaitFor(() => Cart(till).Length == 1, "line added");
+                till.Click("toolStripMenuItempostsales");
+                till.WaitFor(() => Cart(till).Length == 0 && till.Text("txtInvoiceNo") == "2", "sale posted");
+
+                till.Type("txtreprint", "1");
+                till.WaitFor(() => Cart(till).Length == 1, "invoice recalled");
+                Assert.Equal("Rice 5kg|1|4000|5000|5000|1000|1001|20|19", Cart(till)[0]);
+                var pages = Printer.Pages(() => till.Click("button1"), 1);
+                Assert.Contains("Reprinted", pages[0]);
+                Assert.Contains("Sales Receipt #1", pages[0]);
+                Assert.Contains("1 -Rice 5kg", pages[0]);
+                till.WaitFor(() => Cart(till).Length == 0 && till.Text("txtInvoiceNo") == "2", "next sale ready");
             }
         }
     }
