@@ -28,14 +28,20 @@ namespace zenlelix.Tests
         static readonly SynchronizationContext ui = StartUi();
         static Screen current;
 
-        readonly Process backend = StartBackend();
+        readonly Process backend;
         readonly Dictionary<string, DialogResult> answers = new Dictionary<string, DialogResult>();
         readonly List<string> boxes = new List<string>();
         string saveAs;
         public readonly Form Form;
 
-        public Screen(params string[] args)
+        public Screen(params string[] args) : this(desktopAppConfig.ApiKey, args)
         {
+        }
+
+        /// <summary>Opens the screen against a backend replacement that takes only backendKey.</summary>
+        public Screen(string backendKey, string[] args)
+        {
+            backend = StartBackend(backendKey);
             current = this;
             Form = On(() =>
             {
@@ -199,13 +205,13 @@ namespace zenlelix.Tests
             }
         }
 
-        static Process StartBackend()
+        static Process StartBackend(string key)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
             string configuration = Directory.GetParent(bin).Name;
             string dll = Path.Combine(bin, "..", "..", "..", "..", "stubs", "bin", configuration, "net10.0", "backend.dll");
             var url = new Uri(desktopAppConfig.BaseUrl);
-            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {url} --Logging:LogLevel:Default=Warning") { UseShellExecute = false });
+            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {url} --key {key} --Logging:LogLevel:Default=Warning") { UseShellExecute = false });
             var watch = Stopwatch.StartNew();
             while (true)
             {
