@@ -50,8 +50,7 @@ namespace zenlelix.Tests
         static Screen OpenExport()
         {
             var screen = new Screen("exportdb", "demo", "Main Store");
-            screen.WaitFor(() => screen.Get<DataGridView>("dataGridView1").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) == 3, "stock listed");
-            return screen;
+            return screen.Loaded(() => screen.Get<DataGridView>("dataGridView1").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) == 3);
         }
 
         [Fact]

@@ -12,8 +12,7 @@ namespace zenlelix.Tests
         static Screen OpenTill()
         {
             var till = new Screen("Sales", "demo", "Main Store", "ada");
-            till.WaitFor(() => Stock(till).Length == 3 && till.Text("txtInvoiceNo") == "1", "till loaded");
-            return till;
+            return till.Loaded(() => Stock(till).Length == 3 && till.Text("txtInvoiceNo") == "1");
         }
 
         static string[] Stock(Screen till) => till.On(() =>

@@ -43,12 +43,35 @@ namespace zenlelix.Tests
         {
             backend = StartBackend(backendKey);
             current = this;
-            Form = On(() =>
+            try
             {
-                var form = Program.Create(args);
-                form.Show();
-                return form;
-            });
+                Form = On(() =>
+                {
+                    var form = Program.Create(args);
+                    form.Show();
+                    return form;
+                });
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        /// <summary>Waits until the screen has loaded; one that doesn't is closed, with its backend.</summary>
+        public Screen Loaded(Func<bool> condition)
+        {
+            try
+            {
+                WaitFor(condition, "screen loaded");
+                return this;
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         /// <summary>The texts of the message boxes shown so far, in order.</summary>
@@ -132,13 +155,14 @@ namespace zenlelix.Tests
         /// <summary>Lets the handlers that are running finish: waits until no box has shown for a second.</summary>
         public void Settle()
         {
+            var watch = Stopwatch.StartNew();
             int count;
             do
             {
                 count = Boxes.Length;
                 Thread.Sleep(1000);
             }
-            while (count != Boxes.Length || On(() => OpenBoxes().Any()));
+            while ((count != Boxes.Length || On(() => OpenBoxes().Any())) && watch.Elapsed < TimeSpan.FromSeconds(20));
         }
 
         /// <summary>The rows of a table of the demo database, read from the backend replacement.</summary>
@@ -156,11 +180,17 @@ namespace zenlelix.Tests
 
         public void Dispose()
         {
-            Settle();
-            On(() => Form.Close());
-            current = null;
-            backend.Kill();
-            backend.WaitForExit();
+            try
+            {
+                Settle();
+                On(() => Form?.Close());
+            }
+            finally
+            {
+                current = null;
+                backend.Kill();
+                backend.WaitForExit();
+            }
         }
 
         static IEnumerable<Form> OpenBoxes() => Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name == "MessageBoxForm");
@@ -211,21 +241,35 @@ namespace zenlelix.Tests
             string configuration = Directory.GetParent(bin).Name;
             string dll = Path.Combine(bin, "..", "..", "..", "..", "stubs", "bin", configuration, "net10.0", "backend.dll");
             var url = new Uri(desktopAppConfig.BaseUrl);
+            if (Listening(url))
+            {
+                throw new InvalidOperationException("a backend is already running on " + url + "; stop it before the tests");
+            }
             var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {url} --key {key} --Logging:LogLevel:Default=Warning") { UseShellExecute = false });
             var watch = Stopwatch.StartNew();
-            while (true)
+            while (!Listening(url))
             {
-                try
+                if (process.HasExited || watch.Elapsed > TimeSpan.FromSeconds(30))
                 {
-                    using (new TcpClient(url.Host, url.Port))
-                    {
-                        return process;
-                    }
+                    throw new InvalidOperationException("the backend replacement did not start on " + url);
                 }
-                catch (SocketException) when (watch.Elapsed < TimeSpan.FromSeconds(30) && !process.HasExited)
+                Thread.Sleep(100);
+            }
+            return process;
+        }
+
+        static bool Listening(Uri url)
+        {
+            try
+            {
+                using (new TcpClient(url.Host, url.Port))
                 {
-                    Thread.Sleep(100);
+                    return true;
                 }
+            }
+            catch (SocketException)
+            {
+                return false;
             }
         }
     }

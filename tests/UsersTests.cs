@@ -6,11 +6,10 @@ namespace zenlelix.Tests
 {
     public class UsersTests
     {
-        static Screen OpenUsers(string database = "demo")
+        static Screen OpenUsers()
         {
-            var screen = new Screen("users", database);
-            screen.WaitFor(() => screen.Get<ToolStripComboBox>("toolStripComboBoxstory").Items.Count == 2, "stores loaded");
-            return screen;
+            var screen = new Screen("users", "demo");
+            return screen.Loaded(() => screen.Get<ToolStripComboBox>("toolStripComboBoxstory").Items.Count == 2);
         }
 
         /// <summary>The usernames in the new-users grid and in the manage-users grid.</summary>
