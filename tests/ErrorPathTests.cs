@@ -24,20 +24,12 @@ namespace zenlelix.Tests
         [Fact]
         public void TheTillAsksToCheckAQuantityThatIsNotANumber()
         {
-            using (var till = new Screen("Sales", "demo", "Main Store", "ada"))
+            using (var till = SalesTests.OpenTill())
             {
-                var cart = till.Get<DataGridView>("DataGridViewChart");
-                till.WaitFor(() => till.Text("txtInvoiceNo") == "1", "till loaded");
                 till.Type("txtSearchProduct", "1001");
                 till.Click("btnBarcode");
-                till.WaitFor(() => cart.Rows.Count == 2, "line added");
-                till.On(() =>
-                {
-                    cart.CurrentCell = cart.Rows[0].Cells["unitQty"];
-                    cart.BeginEdit(true);
-                    cart.EditingControl.Text = "two";
-                    cart.EndEdit();
-                });
+                till.WaitFor(() => SalesTests.Cart(till).Length == 1, "line added");
+                SalesTests.EditQuantity(till, 0, "two");
                 till.WaitForBox("check value");
             }
         }

@@ -9,7 +9,7 @@ namespace zenlelix.Tests
 {
     public class SalesTests
     {
-        static Screen OpenTill()
+        internal static Screen OpenTill()
         {
             var till = new Screen("Sales", "demo", "Main Store", "ada");
             return till.Loaded(() => Stock(till).Length == 3 && till.Text("txtInvoiceNo") == "1");
@@ -19,7 +19,7 @@ namespace zenlelix.Tests
             till.Get<DataGridView>("dataGridViewUnitStock").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "|" + r.Cells[1].Value).ToArray());
 
         /// <summary>The cart's lines, without the new-row entry: name|qty|cost|price|total|profit|barcode|prevQty|currentQty.</summary>
-        static string[] Cart(Screen till) => till.On(() =>
+        internal static string[] Cart(Screen till) => till.On(() =>
             till.Get<DataGridView>("DataGridViewChart").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
                 .Select(r => string.Join("|", Enumerable.Range(1, 9).Select(i => r.Cells[i].Value))).ToArray());
 
@@ -32,7 +32,7 @@ namespace zenlelix.Tests
             till.Raise(list, "OnDoubleClick");
         }
 
-        static void EditQuantity(Screen till, int line, string quantity)
+        internal static void EditQuantity(Screen till, int line, string quantity)
         {
             var cart = till.Get<DataGridView>("DataGridViewChart");
             till.On(() =>
