@@ -206,14 +206,8 @@ namespace zenlelix
         {
             GenerateInvoiceQRCode();
 
-            // Printing happens only when the count box reads exactly "1". For any other value,
-            // only the QR image is regenerated.
-            if (numericUpDown1.Text == "1")
-            {
-                lblPrintType.Text = "Reprinted";
-                printDocument1.Print();
-            }
-
+            lblPrintType.Text = "Reprinted";
+            printDocument1.Print();
         }
 
         private void Printholditem()
@@ -228,7 +222,8 @@ namespace zenlelix
         }
 
         /// <summary>
-        /// Sums column c over every row of dataGridViewsalesitemstoprint. A null cell adds 0. Text
+        /// Sums column c over every row of the cart grid DataGridViewChart, whose lines the receipts
+        /// print. A null cell, such as the new-row entry's, adds 0. Text
         /// is parsed with the current culture, and text that is not a number throws
         /// FormatException.
         /// </summary>
@@ -237,7 +232,7 @@ namespace zenlelix
             double calc = 0;
             double sum = 0;
             // loop all rows to extract a value
-            foreach (DataGridViewRow rw in dataGridViewsalesitemstoprint.Rows)
+            foreach (DataGridViewRow rw in DataGridViewChart.Rows)
             {
                 // convert the value to double
                 calc = Convert.ToDouble(rw.Cells[c].Value);
@@ -378,10 +373,8 @@ namespace zenlelix
             printheight += 8;
             printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
             printheight += 10;
-            // calcSum(1) reads column index 1 of dataGridViewsalesitemstoprint, not the cart grid.
-            // After getsalesinvoice that column is qtySold, so the count comes from the loaded
-            // invoice. If no invoice has been loaded, it comes from whatever that grid last held.
-            lblNoItemSold.Text = calcSum(1).ToString();
+            // Column 2 of the cart is the quantity of each line printed above.
+            lblNoItemSold.Text = calcSum(2).ToString();
             printGraphics.DrawString("Total Item Sold: " + lblNoItemSold.Text, smallFont, drawBrush, 45, nameW + printheight);
             printheight += 18;
             printGraphics.DrawString("Local Sales Tax:" + "          0% Tax." + "        +N0.00", smallFont, drawBrush, 45, nameW + printheight);
@@ -694,7 +687,7 @@ namespace zenlelix
             printheight += 8;
             printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
             printheight += 10;
-            lblNoItemSold.Text = calcSum(1).ToString();
+            lblNoItemSold.Text = calcSum(2).ToString();
             printGraphics.DrawString("Total Item Sold: " + lblNoItemSold.Text, printFont, drawBrush, 45, nameW + printheight);
             printheight += 18;
 

@@ -337,8 +337,10 @@ namespace zenlelix.Tests
                 till.Type("txtreprint", "1");
                 till.WaitFor(() => Cart(till).Length == 1, "invoice recalled");
                 Assert.Equal("Rice 5kg|1|4000|5000|5000|1000|1001|20|19", Cart(till)[0]);
+                till.On(() => till.Get<NumericUpDown>("numericUpDown1").Value = 2);
                 var pages = Printer.Pages(() => till.Click("button1"), 1);
                 Assert.Contains("Reprinted", pages[0]);
+                Assert.Contains("Total Item Sold: 1", pages[0]);
                 Assert.Contains("Sales Receipt #1", pages[0]);
                 Assert.Contains("1 -Rice 5kg", pages[0]);
                 till.WaitFor(() => Cart(till).Length == 0 && till.Text("txtInvoiceNo") == "2", "next sale ready");
