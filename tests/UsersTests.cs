@@ -16,6 +16,10 @@ namespace zenlelix.Tests
         static string Grids(Screen screen) => screen.On(() => string.Join(";", new[] { "dataGridView1", "dgw" }.Select(grid =>
             string.Join(",", screen.Get<DataGridView>(grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["username"].Value)))));
 
+        /// <summary>The password cells of the new-users grid and of the manage-users grid.</summary>
+        static string Passwords(Screen screen) => screen.On(() => string.Join(";", new[] { "dataGridView1", "dgw" }.Select(grid =>
+            string.Join(",", screen.Get<DataGridView>(grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["userpassword"].Value)))));
+
         static void PickUser(Screen screen, string username)
         {
             var dgw = screen.Get<DataGridView>("dgw");
@@ -91,8 +95,9 @@ namespace zenlelix.Tests
             {
                 screen.WaitFor(() => Grids(screen) == "admin;admin", "users listed");
                 PickUser(screen, "admin");
-                Assert.Equal(new[] { "administrator", "admin", "Admin", "admin@123", "admin@123", "Full Access" },
+                Assert.Equal(new[] { "administrator", "admin", "Admin", "", "", "Full Access" },
                     new[] { "txtfullnameupdate", "txtusernameupdate", "cmbsuertypeupate", "txtpasswordupdate", "txtnewpassword", "lblpermissionupdate" }.Select(screen.Text));
+                Assert.Equal(";", Passwords(screen));
             }
         }
 
@@ -104,13 +109,16 @@ namespace zenlelix.Tests
                 AddUser(screen);
                 PickUser(screen, "bola");
                 screen.On(() => screen.Get<ComboBox>("cmbsuertypeupate").SelectedItem = "Manager");
-                screen.Type("txtnewpassword", "pass2");
                 screen.Type("txtphoneupate", "0802");
                 screen.Click("toolStripMenuItem3");
                 screen.WaitForBox("✅ User updated successfully.");
                 screen.WaitFor(() => screen.Get<DataGridView>("dgw").Rows[1].Cells["phonenumber"].Value as string == "0802", "update listed");
                 var user = Screen.Rows("login").Single(r => r["username"] == "bola");
-                Assert.Equal(new[] { "Manager", "pass2", "0802", "Bola Ade" }, new[] { user["usertype"], user["userpassword"], user["phonenumber"], user["fullname"] });
+                Assert.Equal(new[] { "Manager", "pass1", "0802", "Bola Ade" }, new[] { user["usertype"], user["userpassword"], user["phonenumber"], user["fullname"] });
+
+                screen.Type("txtnewpassword", "pass2");
+                screen.Click("toolStripMenuItem3");
+                screen.WaitFor(() => Screen.Rows("login").Single(r => r["username"] == "bola")["userpassword"] == "pass2", "password changed");
             }
         }
 
