@@ -45,9 +45,9 @@ namespace zenlelix
 
         /// <summary>
         /// Every value goes out as typed text, with no validation; an amount of "1,500" is sent
-        /// unchanged. ':' in the date format is the current culture's time separator.
+        /// unchanged. Returns whether the service stored the entry.
         /// </summary>
-        private async Task saveExpenses()
+        private async Task<bool> saveExpenses()
         {
             try
             {
@@ -64,7 +64,7 @@ namespace zenlelix
                         remark = rtbRemark.Text,               // Any remarks about the expense
                         branch = lblbranch.Text,               // The branch where the expense was incurred
                         purpose = txtpurpose.Text,               // The purpose of the expense
-                        date = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ") // Current date in ISO 8601 format
+                        date = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture) // Current date in ISO 8601 format
                     }
                 };
 
@@ -93,6 +93,7 @@ namespace zenlelix
                 {
                     // If the response is successful, show a success message
                     MessageBox.Show("✅ expenses added successfully.");
+                    return true;
                 }
                 else
                 {
@@ -106,6 +107,7 @@ namespace zenlelix
                 // Catch any exceptions and show the error message
                 MessageBox.Show("❌ Exception occurred while inserting field: " + ex.Message);
             }
+            return false;
         }
 
 
@@ -113,16 +115,16 @@ namespace zenlelix
 
 
         /// <summary>
-        /// Fields are cleared whether or not the save succeeded, because saveExpenses catches every
-        /// exception and reports only through message boxes.
+        /// Fields are cleared only when the save succeeded, so a rejected entry keeps what was typed.
         /// </summary>
         private async void toolStripMenuItem1_Click(object sender, EventArgs e)
         {
             // Save the expenses data
-            await saveExpenses();
-
-            // After saving, reset the text fields
-            txtAmount.Text = txtpurpose.Text = rtbRemark.Text = string.Empty;
+            if (await saveExpenses())
+            {
+                // After saving, reset the text fields
+                txtAmount.Text = txtpurpose.Text = rtbRemark.Text = string.Empty;
+            }
         }
 
         /// <summary>

@@ -68,6 +68,8 @@ namespace zenlelix.Tests
                 screen.Click("toolStripMenuItem1");
                 screen.WaitForBox("Table 'nodb.expenses' doesn't exist");
                 Assert.Contains("❌ Failed to insert field:", screen.Boxes);
+                screen.Settle();
+                Assert.Equal("1500", screen.Text("txtAmount"));
             }
         }
 
