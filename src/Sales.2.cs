@@ -2,6 +2,7 @@ using ClosedXML.Excel;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
@@ -95,14 +96,15 @@ namespace zenlelix
             DataGridViewChart.AlternatingRowsDefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(240, 244, 255);
 
             // Runs whenever a row is repainted, so the last row's highlight is reapplied on every
-            // redraw.
+            // redraw, with the one font made here.
+            var highlightFont = new System.Drawing.Font("Segoe UI", 10, FontStyle.Bold);
             DataGridViewChart.RowPostPaint += (s, e) =>
             {
                 if (e.RowIndex == (DataGridViewChart.Rows.Count - 1))
                 {
                     var highlightRow = DataGridViewChart.Rows[e.RowIndex];
                     highlightRow.DefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(255, 255, 210); // Light yellow
-                    highlightRow.DefaultCellStyle.Font = new System.Drawing.Font("Segoe UI", 10, FontStyle.Bold);
+                    highlightRow.DefaultCellStyle.Font = highlightFont;
                     highlightRow.DefaultCellStyle.ForeColor = System.Drawing.Color.Black;
                 }
             };
@@ -130,13 +132,14 @@ namespace zenlelix
             dataGridViewUnitStock.RowsDefaultCellStyle.BackColor = System.Drawing.Color.White;
             dataGridViewUnitStock.AlternatingRowsDefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(240, 244, 255);
 
+            var highlightFont = new System.Drawing.Font("Segoe UI", 10, FontStyle.Bold);
             dataGridViewUnitStock.RowPostPaint += (s, e) =>
             {
                 if (e.RowIndex == (dataGridViewUnitStock.Rows.Count - 1))
                 {
                     var highlightRow = dataGridViewUnitStock.Rows[e.RowIndex];
                     highlightRow.DefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(255, 255, 210);
-                    highlightRow.DefaultCellStyle.Font = new System.Drawing.Font("Segoe UI", 10, FontStyle.Bold);
+                    highlightRow.DefaultCellStyle.Font = highlightFont;
                     highlightRow.DefaultCellStyle.ForeColor = System.Drawing.Color.Black;
                 }
             };
@@ -311,7 +314,8 @@ namespace zenlelix
                 if (string.IsNullOrWhiteSpace(filterValue))
                 {
                    
-                    dataGridViewUnitStock.DataSource = salesData; // Show all
+                    stockData.DefaultView.RowFilter = "";
+                    dataGridViewUnitStock.DataSource = stockData; // Show all
                     dataGridViewUnitStock.Visible = true;
                     dataGridViewUnitStock.BringToFront();
                 }
@@ -440,7 +444,7 @@ namespace zenlelix
 
         private void txtcusomer_Enter(object sender, EventArgs e)
         {
-            if (txtcusomer.Text == "Enter your username")
+            if (txtcusomer.Text == "Bill To")
             {
                 txtcusomer.Text = "";
                 txtcusomer.ForeColor = Color.Black;
@@ -519,7 +523,7 @@ namespace zenlelix
         private void CalcPrice()
         {
             // Declare the variable to store the cumulative total
-            int calc;
+            decimal calc;
 
             // Wrap the loop in a try-catch block to handle exceptions
             try
@@ -555,10 +559,8 @@ namespace zenlelix
             // Loop through rows again to calculate the cumulative total in cell 5
             for (int c = 0; c < DataGridViewChart.Rows.Count; c++)
             {
-                // Convert.ToInt32 on a decimal rounds to the nearest whole number, and exact
-                // halves go to the even number. So 12.5 adds 12 and 13.5 adds 14, and the
-                // displayed total can differ from the exact sum of the line totals.
-                calc += Convert.ToInt32(DataGridViewChart.Rows[c].Cells[5].Value);
+                // Line totals are added unrounded, so 12.5 adds 12.5.
+                calc += Convert.ToDecimal(DataGridViewChart.Rows[c].Cells[5].Value);
                 // Display the cumulative total in a text box or label
                 txtTotal.Text = calc.ToString();
                 txtAmountPaid.Text = calc.ToString();
@@ -605,7 +607,7 @@ namespace zenlelix
                             supplier = "0",
                             movementInResult = UnitQty.ToString(),
                             movementOutResult = balance.ToString(),
-                            products = lblGroup.Text,
+                            products = row.Cells["productCategory"].Value?.ToString(),
                             shop = toolStripComboBoxstory.Text,
                             activeStaff = lblstaff.Text,
                             date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
@@ -637,11 +639,34 @@ namespace zenlelix
         }
         /// <summary>
         /// Checks each row's stock and writes the reduced quantity back one row at a time, stopping
-        /// at the first failure. Rows updated before a failure keep their new quantity, and the
-        /// save, stock-card, held-invoice and print steps run only when every row succeeds.
+        /// at the first failure. Rows updated before a failure, or before the sale fails to save,
+        /// get their stock back, and the stock-card, held-invoice and print steps run only when
+        /// every row and the sale succeed.
         /// </summary>
         private async Task<bool> UpdateAllStockFromSalesGridAsync()
         {
+            // The stock of each product before this post lowered it, newest first. Restore puts it
+            // back, so a post that fails part-way changes no stock and can be tried again.
+            var lowered = new Stack<KeyValuePair<string, double>>();
+            async Task<bool> Restore()
+            {
+                foreach (var item in lowered)
+                {
+                    var requestBody = new
+                    {
+                        branch = toolStripComboBoxstory.Text.Trim(),
+                        databasename = lbldatabasename.Text,
+                        table = "stock",
+                        productName = item.Key,
+                        updateData = new { unitQty = item.Value }
+                    };
+                    string json = System.Text.Json.JsonSerializer.Serialize(requestBody);
+                    client.DefaultRequestHeaders.Clear();
+                    client.DefaultRequestHeaders.Add("x-api-key", key);
+                    await client.PutAsync(baseurl + "/api/stock", new StringContent(json, Encoding.UTF8, "application/json"));
+                }
+                return false;
+            }
             using (var client = new HttpClient())
             {
                 foreach (DataGridViewRow row in DataGridViewChart.Rows)
@@ -671,7 +696,7 @@ namespace zenlelix
                         if (!getResponse.IsSuccessStatusCode)
                         {
                             MessageBox.Show($"❌ Failed to get stock for {productName}");
-                            return false;
+                            return await Restore();
                         }
 
                         var json = await getResponse.Content.ReadAsStringAsync();
@@ -682,7 +707,7 @@ namespace zenlelix
                         if (stockResponse?.Items == null || stockResponse.Items.Length == 0)
                         {
                             MessageBox.Show($"❌ No stock found for {productName}");
-                            return false;
+                            return await Restore();
                         }
 
                         double currentQty = stockResponse.Items[0].unitQty;
@@ -694,7 +719,7 @@ namespace zenlelix
                         {
                             MessageBox.Show($"⚠️ Not enough stock for {productName}. Available: {currentQty}, Requested: {qtySold}");
                             toolStripMenuItempostsales.Visible = true; // ✅ show toolstrip item immediately
-                            return false;
+                            return await Restore();
                         }
                         // 2. Send update via PUT /api/stock
                         var requestBody = new
@@ -717,20 +742,22 @@ namespace zenlelix
                         {
                             var error = await updateResponse.Content.ReadAsStringAsync();
                             MessageBox.Show($"❌ Failed to update stock for {productName}: {error}");
-                            return false;
+                            return await Restore();
                         }
+                        lowered.Push(new KeyValuePair<string, double>(productName, currentQty));
                     }
                     catch (Exception ex)
                     {
                         MessageBox.Show($"❌ Error for {productName}: {ex.Message}");
-                        return false;
+                        return await Restore();
                     }
                 }
             }
             // The order is: save the sale, record the stock-card movements, reload stock, and only
             // then remove the held invoice. Each of these calls reports its own errors instead of
-            // throwing, so the next step still runs.
-            await saveSales();
+            // throwing; a sale that was not saved gives the stock back and ends the post.
+            if (!await saveSales())
+                return await Restore();
             await SaveBincardFromGridAsync();
             await loadstock();
             await DeleteSalesByInvoice();
@@ -750,10 +777,11 @@ namespace zenlelix
         }
         private async void toolStripMenuItem2_Click(object sender, EventArgs e)
         {
-            // The post menu is hidden while posting is in progress. It is shown again only on
-            // insufficient stock or by clear.
+            // The post menu is hidden while posting is in progress. It is shown again when the
+            // post fails, or by clear.
             toolStripMenuItempostsales.Visible = false;
             bool success = await UpdateAllStockFromSalesGridAsync();
+            if (!success) toolStripMenuItempostsales.Visible = true;
            
         }
         private void button1_Click(object sender, EventArgs e)
@@ -832,12 +860,13 @@ namespace zenlelix
 
         /// <summary>
         /// Each operator button stores the displayed number as the first operand and resets the
-        /// display. Only the last operator pressed is remembered.
+        /// display. Only the last operator pressed is remembered. A display that holds no number,
+        /// such as the divide-by-zero message, counts as 0.
         /// </summary>
         private void btnPlus_Click(object sender, EventArgs e)
         {
 
-            FirstNumber = Convert.ToDouble(txtDisplay.Text);
+            double.TryParse(txtDisplay.Text, out FirstNumber);
             txtDisplay.Text = "0";
             Operation = "+";
 
@@ -875,7 +904,7 @@ namespace zenlelix
 
         private void btnMinus_Click(object sender, EventArgs e)
         {
-            FirstNumber = Convert.ToDouble(txtDisplay.Text);
+            double.TryParse(txtDisplay.Text, out FirstNumber);
             txtDisplay.Text = "0";
             Operation = "-";
 
@@ -905,7 +934,7 @@ namespace zenlelix
         /// </summary>
         private void button4_Click(object sender, EventArgs e)
         {
-            SecondNumber = Convert.ToDouble(txtDisplay.Text);
+            double.TryParse(txtDisplay.Text, out SecondNumber);
 
             if (Operation == "+")
             {
@@ -948,14 +977,14 @@ namespace zenlelix
 
         private void btnDivid_Click(object sender, EventArgs e)
         {
-            FirstNumber = Convert.ToDouble(txtDisplay.Text);
+            double.TryParse(txtDisplay.Text, out FirstNumber);
             txtDisplay.Text = "0";
             Operation = "/";
         }
 
         private void btnx_Click(object sender, EventArgs e)
         {
-            FirstNumber = Convert.ToDouble(txtDisplay.Text);
+            double.TryParse(txtDisplay.Text, out FirstNumber);
             txtDisplay.Text = "0";
             Operation = "*";
         }

@@ -550,13 +550,18 @@ namespace zenlelix
         }
 
         /// <summary>
-        /// The hold is saved before the prompt. The cart is cleared only after Printholditem,
-        /// because both print pages read the cart grid. YesNo offers no other answer.
+        /// The hold is saved before the prompt, and a hold that was not saved keeps the cart. The
+        /// cart is cleared only after Printholditem, because both print pages read the cart grid.
+        /// YesNo offers no other answer.
         /// </summary>
         private async void Button3_Click(object sender, EventArgs e)
         {
             btnHold.Enabled = false;
-            await savehold();
+            if (!await savehold())
+            {
+                btnHold.Enabled = true;
+                return;
+            }
             DialogResult result = MessageBox.Show(
                             "Do you want to print receipt?",
                             "Print receipt",

@@ -326,11 +326,14 @@ namespace zenlelix
                     // unchanged, so the previous number stays on screen.
                     if (doc.RootElement.TryGetProperty("data", out var rows))
                     {
+                        int lastinvoice = 0;
                         foreach (var row in rows.EnumerateArray())
                         {
                             string productName = row.TryGetProperty("productName", out var pn) ? pn.GetString() ?? "" : "";
                             string qty = row.TryGetProperty("qtySold", out var qn) ? qn.ToString() : "0";
                             string sellingprice = row.TryGetProperty("unitPrice", out var sp) ? sp.ToString() : "0";
+                            if (row.TryGetProperty("invoiceNo", out var no) && int.TryParse(no.ToString(), out int number) && number > lastinvoice)
+                                lastinvoice = number;
 
 
                             salesData.Rows.Add(productName, qty, sellingprice);
@@ -338,10 +341,10 @@ namespace zenlelix
 
                         dataGridViewInvoice.DataSource = salesData;
                         string invoice = "";
-                        // The next invoice number is the bound row count plus one, so 41 rows
-                        // shows 42. Rows.Count counts every bound row, one per sale line returned
-                        // for the branch.
-                        invoice = dataGridViewInvoice.Rows.Count.ToString();
+                        // The next invoice number is the highest invoice number among the sale
+                        // lines returned for the branch plus one, so invoice 41 shows 42 however
+                        // many lines each sale had.
+                        invoice = lastinvoice.ToString();
                         int newinvoice = Convert.ToInt32(invoice);
                         newinvoice += 1;
                         txtInvoiceNo.Text = newinvoice.ToString();
@@ -587,7 +590,7 @@ namespace zenlelix
             return false; // Item not found
         }
 
-        private async Task saveSales()
+        private async Task<bool> saveSales()
         {
             try
             {
@@ -601,11 +604,11 @@ namespace zenlelix
                     var row = DataGridViewChart.Rows[i];
 
                     // Cell indexes must match the order used when the chart is filled in
-                    // Loadholdsales and LoadsalesReprint. Columns 0 and 10 are not sent.
-                    // productCategory comes from lblGroup, so every line of one post carries the
-                    // same category. transDate and transTime are read once per line, so lines of
-                    // one invoice can differ if the clock ticks mid-loop. transTime follows the
-                    // current culture's short time format. customerId is always an empty string.
+                    // Loadholdsales and LoadsalesReprint. Column 0 is not sent, and each line
+                    // carries its own productCategory. transDate and transTime are read once per
+                    // line, so lines of one invoice can differ if the clock ticks mid-loop.
+                    // transTime follows the current culture's short time format. customerId is
+                    // always an empty string.
                     var item = new Dictionary<string, object>
                     {
                         { "productName", row.Cells[1].Value?.ToString() },
@@ -623,7 +626,7 @@ namespace zenlelix
                         { "customerName", txtcusomer.Text },
                         { "customerId", "" },
                         { "cashier", lblstaff.Text },
-                        { "productCategory", lblGroup.Text },
+                        { "productCategory", row.Cells[10].Value?.ToString() },
                         { "branch", toolStripComboBoxstory.Text },
                         { "modeOfPayment", comboBoxpaymentmethod.Text }
                     };
@@ -656,10 +659,10 @@ namespace zenlelix
                 string responseContent = await response.Content.ReadAsStringAsync();
 
                 // Success shows nothing, and a failure shows the raw response body. Neither path
-                // throws, so the awaiting caller carries on the same way whether or not the post
-                // was accepted.
+                // throws; the awaiting caller learns from the result whether the post was accepted.
                 if (response.IsSuccessStatusCode)
                 {
+                    return true;
                 }
                 else
                 {
@@ -670,8 +673,9 @@ namespace zenlelix
             {
                 MessageBox.Show($"❌ Exception: " + ex.Message);
             }
+            return false;
         }
-        private async Task savehold()
+        private async Task<bool> savehold()
         {
             try
             {
@@ -699,7 +703,7 @@ namespace zenlelix
                         { "customerName", txtcusomer.Text },
                         { "customerId", "" },
                         { "cashier", lblstaff.Text },
-                        { "productCategory", lblGroup.Text },
+                        { "productCategory", row.Cells[10].Value?.ToString() },
                         { "branch", toolStripComboBoxstory.Text },
                         { "modeOfPayment", comboBoxpaymentmethod.Text }
                     };
@@ -730,6 +734,7 @@ namespace zenlelix
 
                 if (response.IsSuccessStatusCode)
                 {
+                    return true;
                 }
                 else
                 {
@@ -740,6 +745,7 @@ namespace zenlelix
             {
                 MessageBox.Show($"❌ Exception: " + ex.Message);
             }
+            return false;
         }
 
         public Sales()

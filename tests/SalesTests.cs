@@ -120,6 +120,9 @@ namespace zenlelix.Tests
                 Assert.Equal("15450", till.Text("txtTotal"));
                 Assert.Equal("15450", till.Text("txtAmountPayable"));
                 Assert.Equal("15450", till.Text("txtAmountPaid"));
+
+                EditQuantity(till, 1, "1.25");
+                Assert.Equal("15562.50", till.Text("txtTotal"));
             }
         }
 
@@ -192,19 +195,41 @@ namespace zenlelix.Tests
         }
 
         [Fact]
-        public void S8_PostingMoreThanTheStockIsRefusedWithItsMessage()
+        public void S8_PostingASaleOfTwoCategoriesStoresEachLineCategoryAndNumbersTheNextInvoice()
         {
             using (var till = OpenTill())
             {
                 Pick(till, "Rice 5kg");
                 till.WaitFor(() => Cart(till).Length == 1, "line added");
-                EditQuantity(till, 0, "25");
+                till.Type("txtSearchProduct", "1003");
+                till.Click("btnBarcode");
+                till.WaitFor(() => Cart(till).Length == 2, "second line added");
+                till.Click("toolStripMenuItempostsales");
+                till.WaitFor(() => Cart(till).Length == 0 && till.Text("txtInvoiceNo") == "2", "sale posted, next invoice");
+                Assert.Equal(new[] { "Rice 5kg|Food|1", "Bath Soap|Toiletries|1" },
+                    Screen.Rows("sales").Select(r => r["productName"] + "|" + r["productCategory"] + "|" + r["invoiceNo"]));
+                Assert.Equal(new[] { "Food", "Toiletries" }, Screen.Rows("bincard").Select(r => r["products"]));
+            }
+        }
+
+        [Fact]
+        public void S8_PostingMoreThanTheStockIsRefusedWithItsMessage()
+        {
+            using (var till = OpenTill())
+            {
+                Pick(till, "Sugar 1kg");
+                till.WaitFor(() => Cart(till).Length == 1, "line added");
+                till.Type("txtSearchItem", "rice");
+                Pick(till, "Rice 5kg");
+                till.WaitFor(() => Cart(till).Length == 2, "second line added");
+                EditQuantity(till, 1, "25");
                 till.Click("toolStripMenuItempostsales");
                 till.WaitForBox("Not enough stock for Rice 5kg. Available: 20, Requested: 25");
+                till.WaitFor(() => Screen.Rows("stock").First(r => r["productName"] == "Sugar 1kg")["unitQty"] == "50", "earlier line's stock given back");
                 Assert.True(till.On(() => till.Get<ToolStripMenuItem>("toolStripMenuItempostsales").Visible));
                 Assert.Equal("20", Screen.Rows("stock").First(r => r["productName"] == "Rice 5kg")["unitQty"]);
                 Assert.Empty(Screen.Rows("sales"));
-                Assert.Single(Cart(till));
+                Assert.Equal(2, Cart(till).Length);
             }
         }
 
@@ -295,6 +320,8 @@ namespace zenlelix.Tests
                     till.Click(key);
                 }
                 Assert.Equal("Cannot divide by zero", till.Text("txtDisplay"));
+                till.Click("btnPlus");
+                Assert.Equal("0", till.Text("txtDisplay"));
                 till.Click("button6");
                 Assert.Equal("0", till.Text("txtDisplay"));
             }
