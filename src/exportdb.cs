@@ -171,12 +171,13 @@ namespace zenlelix
 
 
         /// <summary>
-        /// Writes a header row and then one sheet row per grid row. With Rows.Count of 3 and 15
-        /// columns, cells A1:O4 are written. A count of zero shows a message and opens no dialog.
+        /// Writes a header row and then one sheet row per grid row, leaving out the empty new-entry
+        /// row. With 3 rows and 15 columns, cells A1:O4 are written. A grid with no row but that
+        /// one shows a message and opens no dialog.
         /// </summary>
         private void ExportSalesWithFormatting(DataGridView dgv)
         {
-            if (dgv.Rows.Count == 0)
+            if (dgv.Rows.Count == 0 || (dgv.Rows.Count == 1 && dgv.Rows[0].IsNewRow))
             {
                 MessageBox.Show("No data to export.");
                 return;
@@ -209,6 +210,7 @@ namespace zenlelix
                             // Data
                             for (int row = 0; row < dgv.Rows.Count; row++)
                             {
+                                if (dgv.Rows[row].IsNewRow) continue;
                                 for (int col = 0; col < dgv.Columns.Count; col++)
                                 {
                                     // Values are written as strings, so numeric columns arrive as

@@ -84,6 +84,21 @@ namespace zenlelix.Tests
                 Assert.Equal("Bath Soap", sheet.Cell(4, 2).GetString());
             }
             File.Delete(file);
+
+            using (var screen = OpenExport())
+            {
+                var grid = screen.Get<DataGridView>("dataGridView1");
+                for (int i = 0; i < 3; i++)
+                {
+                    screen.On(() => grid.Rows[0].Selected = true);
+                    screen.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                }
+                Assert.Equal(1, screen.On(() => grid.Rows.Count));
+                screen.SaveAs(file);
+                screen.Click("toolStripMenuItempostsales");
+                screen.WaitForBox("No data to export.");
+                Assert.False(File.Exists(file));
+            }
         }
 
         [Fact]
