@@ -8,10 +8,8 @@ using System.Windows.Forms;
 
 namespace zenlelix
 {
-	// Token: 0x02000290 RID: 656
 	public partial class users : Form
 	{
-		// Token: 0x0600122C RID: 4652 RVA: 0x0001591C File Offset: 0x00013B1C
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && this.components != null)
@@ -21,7 +19,6 @@ namespace zenlelix
 			base.Dispose(disposing);
 		}
 
-		// Token: 0x0600122D RID: 4653 RVA: 0x000E2F44 File Offset: 0x000E1144
 		[DebuggerStepThrough]
 		private void InitializeComponent()
 		{
