@@ -222,8 +222,6 @@ namespace zenlelix
                              "&productName=" + Uri.EscapeDataString(productName) +
                              "&branch=" + Uri.EscapeDataString(branch);
 
-                // Use singleton or static HttpClient
-                HttpClient client = desktopAppConfig.Client;
                 // The shared client keeps its default headers, so the key is added only the first
                 // time.
                 if (!client.DefaultRequestHeaders.Contains("x-api-key"))

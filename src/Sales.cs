@@ -340,14 +340,10 @@ namespace zenlelix
                         }
 
                         dataGridViewInvoice.DataSource = salesData;
-                        string invoice = "";
                         // The next invoice number is the highest invoice number among the sale
                         // lines returned for the branch plus one, so invoice 41 shows 42 however
                         // many lines each sale had.
-                        invoice = lastinvoice.ToString();
-                        int newinvoice = Convert.ToInt32(invoice);
-                        newinvoice += 1;
-                        txtInvoiceNo.Text = newinvoice.ToString();
+                        txtInvoiceNo.Text = (lastinvoice + 1).ToString();
 
 
                     }

@@ -160,10 +160,8 @@ namespace zenlelix
         private async void exportdb_Load(object sender, EventArgs e)
         {
             string dbName = lbldatabasename.Text;
-            string baseurlvalue = baseurl;
-            string keyValue = key;
 
-            await loadstores.LoadTableToToolStripComboBoxAsync(baseurlvalue, keyValue, dbName, "stores", toolStripComboBoxstore, "stores");
+            await loadstores.LoadTableToToolStripComboBoxAsync(baseurl, key, dbName, "stores", toolStripComboBoxstore, "stores");
 
             await LoadStock();
         }

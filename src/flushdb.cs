@@ -86,12 +86,10 @@ namespace zenlelix
         private async void flushdb_Load(object sender, EventArgs e)
         {
             string dbName = lbldatabasename.Text;
-            string baseurlvalue = baseurl;
-            string keyValue = key;
 
             await loadstores.LoadTableToToolStripComboBoxAsync(
-                baseurl: baseurlvalue,
-                key: keyValue,
+                baseurl: baseurl,
+                key: key,
                 databasename: dbName,
                 tablename: "stores",
                 toolStripComboBox: toolStripComboBoxstore,
