@@ -154,9 +154,6 @@ namespace zenlelix
         {
             var tcs = new TaskCompletionSource<object>();
 
-            // Local copy of printDocument1 to allow assignment
-            PrintDocument printDoc = printDocument1;
-
             // Define handler
             PrintEventHandler onEndPrint = null;
             // The handler is declared as null first so the lambda can refer to itself when it
@@ -167,12 +164,12 @@ namespace zenlelix
                 // the next PrintDocumentAsync call would then call Print again on the same
                 // document. If this handler were still attached, it would fire for that job too
                 // and call SetResult a second time on a completed source, which throws.
-                printDoc.EndPrint -= onEndPrint; // safe now
+                printDocument1.EndPrint -= onEndPrint; // safe now
                 tcs.SetResult(null);
             };
 
-            printDoc.EndPrint += onEndPrint;
-            printDoc.Print();
+            printDocument1.EndPrint += onEndPrint;
+            printDocument1.Print();
 
             return tcs.Task;
         }
@@ -229,15 +226,12 @@ namespace zenlelix
         /// </summary>
         private double calcSum(int c)
         {
-            double calc = 0;
             double sum = 0;
             // loop all rows to extract a value
             foreach (DataGridViewRow rw in DataGridViewChart.Rows)
             {
-                // convert the value to double
-                calc = Convert.ToDouble(rw.Cells[c].Value);
-                // add value
-                sum += calc;
+                // convert the value to double and add it
+                sum += Convert.ToDouble(rw.Cells[c].Value);
             }
 
             return sum;
@@ -255,67 +249,52 @@ namespace zenlelix
 
             string line = "_________________________________________________________________________";
 
-            float y = 0;
-            float x = 0;
-            // x, y and nameW stay 0. Every vertical position on the page is therefore just
-            // printheight, which starts at 50.
-            float nameW = 0;
             int printheight = 0;
 
             printheight += 50;
 
-            var drawFormat = new StringFormat();
-            var drawFormat1 = new StringFormat();
             var drawBrush = new SolidBrush(Color.Black);
-            // to draw rotated text
-            drawFormat1 = new StringFormat(StringFormatFlags.DirectionVertical);
-            // to align it to right
-            drawFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 
             // The date and time are taken when the page is drawn, so a reprint shows the reprint
             // time, not the sale time.
             printGraphics.DrawString(DateTime.Now.ToShortDateString() + "      " + DateTime.Now.ToShortTimeString(),
-                smallFont, drawBrush, 25, x + printheight);
-            printGraphics.DrawString("Sales Receipt  #" + txtInvoiceNo.Text, smallFont, drawBrush, 170, nameW + printheight);
+                smallFont, drawBrush, 25, printheight);
+            printGraphics.DrawString("Sales Receipt  #" + txtInvoiceNo.Text, smallFont, drawBrush, 170, printheight);
             printheight += 15;
 
-            printGraphics.DrawString(txtCompanyName.Text, printFont3, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString(txtCompanyName.Text, printFont3, drawBrush, 25, printheight);
             printheight += 40;
-            printGraphics.DrawString(txtaddress.Text, footerFont1, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString(txtaddress.Text, footerFont1, drawBrush, 25, printheight);
             printheight += 40;
-            printGraphics.DrawString(txtCompanyPhone.Text, footerFont1, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString(txtCompanyPhone.Text, footerFont1, drawBrush, 25, printheight);
             printheight += 20;
 
             // The caller sets lblPrintType before calling Print. That label is the only thing that
             // tells Original, Duplicate, Triplicate, Reprinted or HELD receipts apart.
-            printGraphics.DrawString(lblPrintType.Text, boldFont, drawBrush, 62, nameW + printheight);
+            printGraphics.DrawString(lblPrintType.Text, boldFont, drawBrush, 62, printheight);
             printheight += 20;
 
             printheight += 20;
             printheight += 15;
-            printGraphics.DrawString("Cahier:  " + lblstaff.Text, smallFont, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString("Cahier:  " + lblstaff.Text, smallFont, drawBrush, 25, printheight);
             printheight += 15;
             printheight += 15;
-            printGraphics.DrawString("Bill To:  " + txtcusomer.Text, smallFont, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString("Bill To:  " + txtcusomer.Text, smallFont, drawBrush, 25, printheight);
             printheight += 15;
-            printGraphics.DrawString("Method of Payment:  " + comboBoxpaymentmethod.Text, smallFont, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString("Method of Payment:  " + comboBoxpaymentmethod.Text, smallFont, drawBrush, 25, printheight);
             printheight += 15;
 
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 20;
-            printGraphics.DrawString("Item Name", printFont2, drawBrush, 5, nameW + printheight);
-            printGraphics.DrawString("Qty", printFont2, drawBrush, 145, x + printheight);
-            printGraphics.DrawString("Price", printFont2, drawBrush, 175, nameW + printheight);
-            printGraphics.DrawString("Ext Price", printFont2, drawBrush, 225, nameW + printheight);
+            printGraphics.DrawString("Item Name", printFont2, drawBrush, 5, printheight);
+            printGraphics.DrawString("Qty", printFont2, drawBrush, 145, printheight);
+            printGraphics.DrawString("Price", printFont2, drawBrush, 175, printheight);
+            printGraphics.DrawString("Ext Price", printFont2, drawBrush, 225, printheight);
             printheight += 10;
 
 
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 13;
-
-            var stringFormat = new StringFormat();
-            stringFormat.Trimming = StringTrimming.EllipsisWord;
-            stringFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 
             // The loop stops one short of Rows.Count, so the last grid row is never printed. With
             // user row adding enabled, that row is the empty new-row entry. Any other null cell
@@ -348,17 +327,17 @@ namespace zenlelix
                     // The trailing "\n " only adds blank space inside this string. The row height
                     // is set by the fixed 15-unit advance below, not by the text drawn.
                     string display = firstPart + "\n "; // first line with extra padding
-                    e.Graphics.DrawString(display, smallFont, drawBrush, 5, x + printheight);
-                    printGraphics.DrawString(unitQty, smallFont, drawBrush, 150, nameW + printheight);
-                    printGraphics.DrawString(unitSellingPrice, smallFont, drawBrush, 175, nameW + printheight);
-                    printGraphics.DrawString("N" + totalPrice, smallFont, drawBrush, 225, nameW + printheight);
+                    e.Graphics.DrawString(display, smallFont, drawBrush, 5, printheight);
+                    printGraphics.DrawString(unitQty, smallFont, drawBrush, 150, printheight);
+                    printGraphics.DrawString(unitSellingPrice, smallFont, drawBrush, 175, printheight);
+                    printGraphics.DrawString("N" + totalPrice, smallFont, drawBrush, 225, printheight);
 
                     printheight += 15; // advance to next line
 
                     if (!string.IsNullOrWhiteSpace(rest))
                     {
                         display = "  " + rest + "\n";
-                        e.Graphics.DrawString(display, smallFont, drawBrush, 8, x + printheight);
+                        e.Graphics.DrawString(display, smallFont, drawBrush, 8, printheight);
                         printheight += 15;
                     }
                 }
@@ -371,51 +350,50 @@ namespace zenlelix
 
             printheight += 10;
             printheight += 8;
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 10;
             // Column 2 of the cart is the quantity of each line printed above.
             lblNoItemSold.Text = calcSum(2).ToString();
-            printGraphics.DrawString("Total Item Sold: " + lblNoItemSold.Text, smallFont, drawBrush, 45, nameW + printheight);
+            printGraphics.DrawString("Total Item Sold: " + lblNoItemSold.Text, smallFont, drawBrush, 45, printheight);
             printheight += 18;
-            printGraphics.DrawString("Local Sales Tax:" + "          0% Tax." + "        +N0.00", smallFont, drawBrush, 45, nameW + printheight);
+            printGraphics.DrawString("Local Sales Tax:" + "          0% Tax." + "        +N0.00", smallFont, drawBrush, 45, printheight);
             printheight += 18;
 
             printheight += 8;
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 15;
             txtAmountPayable.Text = string.Format("{0:n0}", double.Parse(txtAmountPayable.Text));
-            printGraphics.DrawString("RECEIPT TOTAL:", printFont2, drawBrush, 70, nameW + printheight);
-            printGraphics.DrawString("N" + txtAmountPayable.Text, printFont2, drawBrush, 200, nameW + printheight);
+            printGraphics.DrawString("RECEIPT TOTAL:", printFont2, drawBrush, 70, printheight);
+            printGraphics.DrawString("N" + txtAmountPayable.Text, printFont2, drawBrush, 200, printheight);
             printheight += 15;
 
 
             printheight += 8;
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 10;
-            printGraphics.DrawString("No Refund After Payment", smallFont, drawBrush, 80, nameW + printheight);
+            printGraphics.DrawString("No Refund After Payment", smallFont, drawBrush, 80, printheight);
             printheight += 18;
             printGraphics.DrawString("Powered By: Harborline Systems", footerFont, drawBrush, 60,
-                nameW + printheight);
+                printheight);
             printheight += 10;
-            printGraphics.DrawString("[www.harborline.example]", footerFont, drawBrush, 80, nameW + printheight);
+            printGraphics.DrawString("[www.harborline.example]", footerFont, drawBrush, 80, printheight);
             printheight += 18;
 
             // The QR on paper is a snapshot of pictureBox1 at its on-screen size.
             // GenerateInvoiceQRCode must therefore run before Print, or the receipt shows whatever
             // image the box held before.
             Rectangle bounds = new Rectangle(0, 0, pictureBox1.Width, pictureBox1.Height);
-            Rectangle resizedBounds = new Rectangle(75, 13, 40, 40);
 
             using (Bitmap bmp = new Bitmap(bounds.Width, bounds.Height))
             {
                 pictureBox1.DrawToBitmap(bmp, bounds);
-                printGraphics.DrawImage(bmp, 50, y + printheight);
+                printGraphics.DrawImage(bmp, 50, printheight);
             }
 
             printheight += 25;
             printheight += 30;
 
-            printGraphics.DrawString(txtInvoiceNo.Text, smallFont, drawBrush, 140, y + printheight);
+            printGraphics.DrawString(txtInvoiceNo.Text, smallFont, drawBrush, 140, printheight);
             printheight += 20;
         }
 
@@ -595,59 +573,46 @@ namespace zenlelix
 
             string line = "_________________________________________________________________________";
 
-            float y = 0;
-            float x = 0;
-            float nameW = 0;
             int printheight = 0;
 
             printheight += 50;
 
-            var drawFormat = new StringFormat();
-            var drawFormat1 = new StringFormat();
             var drawBrush = new SolidBrush(Color.Black);
-            // to draw rotated text
-            drawFormat1 = new StringFormat(StringFormatFlags.DirectionVertical);
-            // to align it to right
-            drawFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 
             printGraphics.DrawString(DateTime.Now.ToShortDateString() + "      " + DateTime.Now.ToShortTimeString(),
-                printFont, drawBrush, 25, x + printheight);
-            printGraphics.DrawString("Sales Receipt  #" + txtInvoiceNo.Text, printFont, drawBrush, 170, nameW + printheight);
+                printFont, drawBrush, 25, printheight);
+            printGraphics.DrawString("Sales Receipt  #" + txtInvoiceNo.Text, printFont, drawBrush, 170, printheight);
             printheight += 15;
 
-            printGraphics.DrawString(lblcompanyname.Text, printFont3, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString(lblcompanyname.Text, printFont3, drawBrush, 25, printheight);
             printheight += 15;
-            printGraphics.DrawString(lbladdress.Text, footerFont1, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString(lbladdress.Text, footerFont1, drawBrush, 25, printheight);
             printheight += 15;
 
-            printGraphics.DrawString(lblphonenumber.Text, footerFont1, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString(lblphonenumber.Text, footerFont1, drawBrush, 25, printheight);
             printheight += 20;
 
-            printGraphics.DrawString(lblPrintType.Text, boldFont, drawBrush, 62, nameW + printheight);
+            printGraphics.DrawString(lblPrintType.Text, boldFont, drawBrush, 62, printheight);
             printheight += 20;
 
             printheight += 20;
             printheight += 15;
-            printGraphics.DrawString("Cahier:  " + lblstaff.Text, printFont, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString("Cahier:  " + lblstaff.Text, printFont, drawBrush, 25, printheight);
             printheight += 15;
             printheight += 15;
-            printGraphics.DrawString("Bill To:  " + txtcusomer.Text, printFont, drawBrush, 25, nameW + printheight);
+            printGraphics.DrawString("Bill To:  " + txtcusomer.Text, printFont, drawBrush, 25, printheight);
             printheight += 15;
 
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 20;
-            printGraphics.DrawString("Item Name", printFont2, drawBrush, 5, nameW + printheight);
-            printGraphics.DrawString("Qty", printFont2, drawBrush, 145, x + printheight);
-            printGraphics.DrawString("Price", printFont2, drawBrush, 175, nameW + printheight);
-            printGraphics.DrawString("Ext Price", printFont2, drawBrush, 225, nameW + printheight);
+            printGraphics.DrawString("Item Name", printFont2, drawBrush, 5, printheight);
+            printGraphics.DrawString("Qty", printFont2, drawBrush, 145, printheight);
+            printGraphics.DrawString("Price", printFont2, drawBrush, 175, printheight);
+            printGraphics.DrawString("Ext Price", printFont2, drawBrush, 225, printheight);
             printheight += 10;
 
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 13;
-
-            var stringFormat = new StringFormat();
-            stringFormat.Trimming = StringTrimming.EllipsisWord;
-            stringFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 
             for (int i = 0; i < DataGridViewChart.Rows.Count - 1; i++)
             {
@@ -670,17 +635,17 @@ namespace zenlelix
                     string rest = text.Length > maxLength ? text.Substring(maxLength) : "";
 
                     string display = firstPart + "\n "; // first line with extra padding
-                    e.Graphics.DrawString(display, printFont, drawBrush, 5, x + printheight);
-                    printGraphics.DrawString(unitQty, printFont, drawBrush, 150, nameW + printheight);
-                    printGraphics.DrawString(unitSellingPrice, printFont, drawBrush, 175, nameW + printheight);
-                    printGraphics.DrawString("N" + totalPrice, printFont, drawBrush, 225, nameW + printheight);
+                    e.Graphics.DrawString(display, printFont, drawBrush, 5, printheight);
+                    printGraphics.DrawString(unitQty, printFont, drawBrush, 150, printheight);
+                    printGraphics.DrawString(unitSellingPrice, printFont, drawBrush, 175, printheight);
+                    printGraphics.DrawString("N" + totalPrice, printFont, drawBrush, 225, printheight);
 
                     printheight += 15; // advance to next line
 
                     if (!string.IsNullOrWhiteSpace(rest))
                     {
                         display = "  " + rest + "\n";
-                        e.Graphics.DrawString(display, printFont, drawBrush, 8, x + printheight);
+                        e.Graphics.DrawString(display, printFont, drawBrush, 8, printheight);
                         printheight += 15;
                     }
                 }
@@ -690,44 +655,43 @@ namespace zenlelix
 
             printheight += 10;
             printheight += 8;
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 10;
             lblNoItemSold.Text = calcSum(2).ToString();
-            printGraphics.DrawString("Total Item Sold: " + lblNoItemSold.Text, printFont, drawBrush, 45, nameW + printheight);
+            printGraphics.DrawString("Total Item Sold: " + lblNoItemSold.Text, printFont, drawBrush, 45, printheight);
             printheight += 18;
 
             printheight += 8;
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 15;
             txtAmountPayable.Text = string.Format("{0:n0}", double.Parse(txtAmountPayable.Text));
-            printGraphics.DrawString("RECEIPT TOTAL:", printFont2, drawBrush, 70, nameW + printheight);
-            printGraphics.DrawString("N" + txtAmountPayable.Text, printFont2, drawBrush, 200, nameW + printheight);
+            printGraphics.DrawString("RECEIPT TOTAL:", printFont2, drawBrush, 70, printheight);
+            printGraphics.DrawString("N" + txtAmountPayable.Text, printFont2, drawBrush, 200, printheight);
             printheight += 15;
 
             printheight += 8;
-            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, x + printheight);
+            printGraphics.DrawString(line, new Font("Arial", 5, FontStyle.Bold), drawBrush, 0, printheight);
             printheight += 10;
-            printGraphics.DrawString("Items have not been paid for yet", printFont, drawBrush, 80, nameW + printheight);
+            printGraphics.DrawString("Items have not been paid for yet", printFont, drawBrush, 80, printheight);
             printheight += 18;
-            printGraphics.DrawString("Powered By: Harborline Systems", footerFont, drawBrush, 60, nameW + printheight);
+            printGraphics.DrawString("Powered By: Harborline Systems", footerFont, drawBrush, 60, printheight);
             printheight += 10;
-            printGraphics.DrawString("[www.harborline.example]", footerFont, drawBrush, 80, nameW + printheight);
+            printGraphics.DrawString("[www.harborline.example]", footerFont, drawBrush, 80, printheight);
             printheight += 18;
 
             
             Rectangle bounds = new Rectangle(0, 0, pictureBox1.Width, pictureBox1.Height);
-            Rectangle resizedBounds = new Rectangle(75, 13, 40, 40);
 
             using (Bitmap bmp = new Bitmap(bounds.Width, bounds.Height))
             {
                 pictureBox1.DrawToBitmap(bmp, bounds);
-                printGraphics.DrawImage(bmp, 50, y + printheight);
+                printGraphics.DrawImage(bmp, 50, printheight);
             }
 
             printheight += 25;
             printheight += 30;
 
-            printGraphics.DrawString(txtInvoiceNo.Text, printFont, drawBrush, 140, y + printheight);
+            printGraphics.DrawString(txtInvoiceNo.Text, printFont, drawBrush, 140, printheight);
             printheight += 20;
         }
 
