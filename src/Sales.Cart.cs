@@ -240,22 +240,22 @@ namespace zenlelix
                 {
                     // Only the first returned item is used, even if the service matches more than
                     // one product.
-                    var sales = result.items[0];
+                    var stockItem = result.items[0];
                     // CalcPrice reads and writes these cells by position, so the order of the
                     // values here must match the grid's column order. A new line always starts at
                     // quantity 1, with the total equal to one unit's price.
                     DataGridViewChart.Rows.Add(
-                        sales.id,
-                        sales.productName,
+                        stockItem.id,
+                        stockItem.productName,
                         "1",
-                        sales.unitCost,         // cost
-                        sales.unitSellingPrice, // price
-                        sales.unitSellingPrice, // total
+                        stockItem.unitCost,         // cost
+                        stockItem.unitSellingPrice, // price
+                        stockItem.unitSellingPrice, // total
                         "0",                    // discount
-                        sales.barcode,
-                        sales.unitQty,          // prevQty
+                        stockItem.barcode,
+                        stockItem.unitQty,          // prevQty
                         "1",                    // currentQty
-                        sales.productCategory
+                        stockItem.productCategory
                     );
                     CalcPrice();
                 }
@@ -382,18 +382,18 @@ namespace zenlelix
                 return;
             }
 
-            string itemID = dataGridViewUnitStock.CurrentRow.Cells[0].Value.ToString().Trim();
-            int idColumnIndex = 1; // The column you want to search in
+            string itemName = dataGridViewUnitStock.CurrentRow.Cells[0].Value.ToString().Trim();
+            int nameColumnIndex = 1; // The column you want to search in
             // Escape any special LIKE characters
-            string likeValue = EscapeLikeValue(itemID);
+            string likeValue = EscapeLikeValue(itemName);
 
-            bool itemExists = ItemExistsInDataGridView(DataGridViewChart, idColumnIndex, likeValue);
+            bool itemExists = ItemExistsInDataGridView(DataGridViewChart, nameColumnIndex, likeValue);
 
             if (itemExists)
             {
                 for (int r = 0; r < DataGridViewChart.Rows.Count; r++)
                 {
-                    var cellValue = DataGridViewChart.Rows[r].Cells[1].Value;
+                    var cellValue = DataGridViewChart.Rows[r].Cells[nameColumnIndex].Value;
                     if (cellValue != null && cellValue.ToString().Trim().Equals(lblitemcheck.Text.Trim(), StringComparison.OrdinalIgnoreCase))
                     {
                         // A product already in the sale gets its quantity raised by 1 instead of
@@ -411,7 +411,7 @@ namespace zenlelix
             }
             else
             {
-                txtSearchItem.Text = itemID;
+                txtSearchItem.Text = itemName;
                 // getstock is not awaited, so the list is hidden below before the new line
                 // arrives.
                 getstock();

@@ -432,7 +432,7 @@ namespace zenlelix
                     if (result?.items != null && result.items.Count > 0)
                     {
                         // Only the first match returned for the barcode and branch is used.
-                        stockbarcodeinfo sales = result.items[0];
+                        stockbarcodeinfo stockItem = result.items[0];
 
                         
                         bool itemFound = false;
@@ -441,7 +441,7 @@ namespace zenlelix
                         {
                             // Cart rows are matched by product name, not by id or barcode. Two
                             // stock entries with the same name share one row.
-                            if (row.Cells["productName"].Value?.ToString() == sales.productName)
+                            if (row.Cells["productName"].Value?.ToString() == stockItem.productName)
                             {
                                 
                                 // Convert.ToInt32 throws on text such as "1.5". The catch below
@@ -465,17 +465,17 @@ namespace zenlelix
                         {
                             // Add new row if product doesn't exist
                             DataGridViewChart.Rows.Add(
-                                sales.id,
-                                sales.productName,
+                                stockItem.id,
+                                stockItem.productName,
                                 "1", // initial quantity
-                                sales.unitCost,
-                                sales.unitSellingPrice,
-                                sales.unitSellingPrice, // total price
+                                stockItem.unitCost,
+                                stockItem.unitSellingPrice,
+                                stockItem.unitSellingPrice, // total price
                                 "0",
-                                sales.barcode,
-                                sales.unitQty,
+                                stockItem.barcode,
+                                stockItem.unitQty,
                                 "1",
-                                sales.productCategory
+                                stockItem.productCategory
                             );
                         }
 

@@ -20,7 +20,7 @@ namespace zenlelix
         public TextBox lbldatabasename;
         private DataGridView dataGridView1;
         internal ToolStrip ToolStrip1;
-        private ToolStripMenuItem toolStripMenuItempostsales;
+        private ToolStripMenuItem toolStripMenuItemExport;
         private ToolStripLabel toolStripLabel2;
         private ToolStripComboBox toolStripComboBoxstore;
         public Label lblbranch;
@@ -173,7 +173,7 @@ namespace zenlelix
         /// row. With 3 rows and 15 columns, cells A1:O4 are written. A grid with no row but that
         /// one shows a message and opens no dialog.
         /// </summary>
-        private void ExportSalesWithFormatting(DataGridView dgv)
+        private void ExportStockWithFormatting(DataGridView dgv)
         {
             if (dgv.Rows.Count == 0 || (dgv.Rows.Count == 1 && dgv.Rows[0].IsNewRow))
             {
@@ -238,9 +238,9 @@ namespace zenlelix
         /// <summary>
         /// Bound to this toolbar item and to its Ctrl+S shortcut.
         /// </summary>
-        private void toolStripMenuItempostsales_Click(object sender, EventArgs e)
+        private void toolStripMenuItemExport_Click(object sender, EventArgs e)
         {
-            ExportSalesWithFormatting(dataGridView1);
+            ExportStockWithFormatting(dataGridView1);
 
         }
 
@@ -257,7 +257,7 @@ namespace zenlelix
         {
             panel1 = new Panel();
             ToolStrip1 = new ToolStrip();
-            toolStripMenuItempostsales = new ToolStripMenuItem();
+            toolStripMenuItemExport = new ToolStripMenuItem();
             toolStripLabel2 = new ToolStripLabel();
             toolStripComboBoxstore = new ToolStripComboBox();
             lbldatabasename = new TextBox();
@@ -281,25 +281,25 @@ namespace zenlelix
             ToolStrip1.BackColor = Color.FromArgb(224, 224, 224);
             ToolStrip1.BackgroundImageLayout = ImageLayout.Stretch;
             ToolStrip1.Font = new Font("Segoe UI", 12F);
-            ToolStrip1.Items.AddRange(new ToolStripItem[] { toolStripMenuItempostsales, toolStripLabel2, toolStripComboBoxstore });
+            ToolStrip1.Items.AddRange(new ToolStripItem[] { toolStripMenuItemExport, toolStripLabel2, toolStripComboBoxstore });
             ToolStrip1.Location = new Point(0, 0);
             ToolStrip1.Name = "ToolStrip1";
             ToolStrip1.Size = new Size(1058, 31);
             ToolStrip1.Stretch = true;
             ToolStrip1.TabIndex = 915;
             ToolStrip1.Text = "ToolStrip1";
-            // toolStripMenuItempostsales
-            toolStripMenuItempostsales.BackColor = Color.FromArgb(224, 224, 224);
-            toolStripMenuItempostsales.Font = new Font("Bookman Old Style", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            toolStripMenuItempostsales.Image = Properties.Resources.save1;
-            toolStripMenuItempostsales.ImageAlign = ContentAlignment.MiddleLeft;
-            toolStripMenuItempostsales.ImageScaling = ToolStripItemImageScaling.None;
-            toolStripMenuItempostsales.Name = "toolStripMenuItempostsales";
-            toolStripMenuItempostsales.ShortcutKeys = Keys.Control | Keys.S;
-            toolStripMenuItempostsales.Size = new Size(146, 31);
-            toolStripMenuItempostsales.Text = "Import data";
-            toolStripMenuItempostsales.ToolTipText = "Ctl+S";
-            toolStripMenuItempostsales.Click += new EventHandler(toolStripMenuItempostsales_Click);
+            // toolStripMenuItemExport
+            toolStripMenuItemExport.BackColor = Color.FromArgb(224, 224, 224);
+            toolStripMenuItemExport.Font = new Font("Bookman Old Style", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            toolStripMenuItemExport.Image = Properties.Resources.save1;
+            toolStripMenuItemExport.ImageAlign = ContentAlignment.MiddleLeft;
+            toolStripMenuItemExport.ImageScaling = ToolStripItemImageScaling.None;
+            toolStripMenuItemExport.Name = "toolStripMenuItemExport";
+            toolStripMenuItemExport.ShortcutKeys = Keys.Control | Keys.S;
+            toolStripMenuItemExport.Size = new Size(146, 31);
+            toolStripMenuItemExport.Text = "Import data";
+            toolStripMenuItemExport.ToolTipText = "Ctl+S";
+            toolStripMenuItemExport.Click += new EventHandler(toolStripMenuItemExport_Click);
             // toolStripLabel2
             toolStripLabel2.Image = Properties.Resources.store;
             toolStripLabel2.Name = "toolStripLabel2";

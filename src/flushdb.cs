@@ -19,7 +19,7 @@ namespace zenlelix
         private Panel panel1;
         public Label lblstaff;
         internal ToolStrip ToolStrip1;
-        private ToolStripMenuItem toolStripMenuItempostsales;
+        private ToolStripMenuItem toolStripMenuItemFlush;
         private ToolStripLabel toolStripLabel2;
         private ToolStripComboBox toolStripComboBoxstore;
         public TextBox lbldatabasename;
@@ -102,7 +102,7 @@ namespace zenlelix
 
 
 
-        private async void toolStripMenuItempostsales_Click(object sender, EventArgs e)
+        private async void toolStripMenuItemFlush_Click(object sender, EventArgs e)
         {
             // The flush runs only on Yes; any other answer leaves the data untouched.
             DialogResult result = MessageBox.Show("This Action will flush all database records", "Dangerious operation", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
@@ -134,7 +134,7 @@ namespace zenlelix
             panel1 = new Panel();
             lblstaff = new Label();
             ToolStrip1 = new ToolStrip();
-            toolStripMenuItempostsales = new ToolStripMenuItem();
+            toolStripMenuItemFlush = new ToolStripMenuItem();
             toolStripLabel2 = new ToolStripLabel();
             toolStripComboBoxstore = new ToolStripComboBox();
             lbldatabasename = new TextBox();
@@ -169,25 +169,25 @@ namespace zenlelix
             ToolStrip1.BackColor = Color.FromArgb(224, 224, 224);
             ToolStrip1.BackgroundImageLayout = ImageLayout.Stretch;
             ToolStrip1.Font = new Font("Segoe UI", 12F);
-            ToolStrip1.Items.AddRange(new ToolStripItem[] { toolStripMenuItempostsales, toolStripLabel2, toolStripComboBoxstore });
+            ToolStrip1.Items.AddRange(new ToolStripItem[] { toolStripMenuItemFlush, toolStripLabel2, toolStripComboBoxstore });
             ToolStrip1.Location = new Point(0, 0);
             ToolStrip1.Name = "ToolStrip1";
             ToolStrip1.Size = new Size(451, 31);
             ToolStrip1.Stretch = true;
             ToolStrip1.TabIndex = 914;
             ToolStrip1.Text = "ToolStrip1";
-            // toolStripMenuItempostsales
-            toolStripMenuItempostsales.BackColor = Color.FromArgb(224, 224, 224);
-            toolStripMenuItempostsales.Font = new Font("Bookman Old Style", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            toolStripMenuItempostsales.Image = Properties.Resources.save1;
-            toolStripMenuItempostsales.ImageAlign = ContentAlignment.MiddleLeft;
-            toolStripMenuItempostsales.ImageScaling = ToolStripItemImageScaling.None;
-            toolStripMenuItempostsales.Name = "toolStripMenuItempostsales";
-            toolStripMenuItempostsales.ShortcutKeys = Keys.Control | Keys.S;
-            toolStripMenuItempostsales.Size = new Size(172, 31);
-            toolStripMenuItempostsales.Text = "Flush database";
-            toolStripMenuItempostsales.ToolTipText = "Ctl+S";
-            toolStripMenuItempostsales.Click += new EventHandler(toolStripMenuItempostsales_Click);
+            // toolStripMenuItemFlush
+            toolStripMenuItemFlush.BackColor = Color.FromArgb(224, 224, 224);
+            toolStripMenuItemFlush.Font = new Font("Bookman Old Style", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            toolStripMenuItemFlush.Image = Properties.Resources.save1;
+            toolStripMenuItemFlush.ImageAlign = ContentAlignment.MiddleLeft;
+            toolStripMenuItemFlush.ImageScaling = ToolStripItemImageScaling.None;
+            toolStripMenuItemFlush.Name = "toolStripMenuItemFlush";
+            toolStripMenuItemFlush.ShortcutKeys = Keys.Control | Keys.S;
+            toolStripMenuItemFlush.Size = new Size(172, 31);
+            toolStripMenuItemFlush.Text = "Flush database";
+            toolStripMenuItemFlush.ToolTipText = "Ctl+S";
+            toolStripMenuItemFlush.Click += new EventHandler(toolStripMenuItemFlush_Click);
             // toolStripLabel2
             toolStripLabel2.Image = Properties.Resources.store;
             toolStripLabel2.Name = "toolStripLabel2";

@@ -72,7 +72,7 @@ namespace zenlelix.Tests
             using (var screen = OpenExport())
             {
                 screen.SaveAs(file);
-                screen.Click("toolStripMenuItempostsales");
+                screen.Click("toolStripMenuItemExport");
                 screen.WaitForBox("✅ Excel export successful.");
             }
             using (var workbook = new XLWorkbook(file))
@@ -95,7 +95,7 @@ namespace zenlelix.Tests
                 }
                 Assert.Equal(1, screen.On(() => grid.Rows.Count));
                 screen.SaveAs(file);
-                screen.Click("toolStripMenuItempostsales");
+                screen.Click("toolStripMenuItemExport");
                 screen.WaitForBox("No data to export.");
                 Assert.False(File.Exists(file));
             }
@@ -116,13 +116,13 @@ namespace zenlelix.Tests
         {
             using (var screen = new Screen("flushdb", "demo", "Main Store", "ada"))
             {
-                screen.Click("toolStripMenuItempostsales");
+                screen.Click("toolStripMenuItemFlush");
                 screen.WaitForBox("This Action will flush all database records");
                 screen.Settle();
                 Assert.Equal(5, Screen.Rows("stock").Count);
 
                 screen.Answer("This Action", DialogResult.Yes);
-                screen.Click("toolStripMenuItempostsales");
+                screen.Click("toolStripMenuItemFlush");
                 screen.WaitForBox("✅ Database flushed successfully.");
                 Assert.Empty(Screen.Rows("stock"));
                 Assert.Equal(2, Screen.Rows("stores").Count);

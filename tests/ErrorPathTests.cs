@@ -79,7 +79,7 @@ namespace zenlelix.Tests
             using (var screen = new Screen("flushdb", "nodb", "Main Store", "ada"))
             {
                 screen.Answer("This Action", DialogResult.Yes);
-                screen.Click("toolStripMenuItempostsales");
+                screen.Click("toolStripMenuItemFlush");
                 screen.WaitForBox("Table 'nodb.stock' doesn't exist");
                 Assert.Contains(screen.Boxes, box => box.StartsWith("❌ Failed to flush database:\n") && box.Contains("nodb.stock"));
                 Assert.Equal(5, Screen.Rows("stock").Count);
