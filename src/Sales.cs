@@ -24,8 +24,8 @@ namespace zenlelix
         DataTable holdData = new DataTable();
 
         /// <summary>
-        /// Only saveSales and savehold use this shared instance. Every loader creates and disposes
-        /// its own HttpClient.
+        /// The shared desktopAppConfig.Client, used by getstock and the requests that post, hold
+        /// and record a sale. Every loader creates and disposes its own HttpClient.
         /// </summary>
         private HttpClient client = desktopAppConfig.Client;
         private string baseurl = desktopAppConfig.BaseUrl;
